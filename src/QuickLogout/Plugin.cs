@@ -53,7 +53,7 @@ namespace QuickLogout
             try
             {
                 long before = (long)field.GetValue(null);
-                field.SetValue(null, (long)timeoutSeconds.Value * Stopwatch.Frequency);
+                field.SetValue(null, timeoutSeconds.Value * Stopwatch.Frequency);
                 long after = (long)field.GetValue(null);
                 Logger.LogInfo("[quicklogout] ready " + Version + ": ServerManager " + info.Metadata.Version
                     + " logout wait " + ((double)before / Stopwatch.Frequency).ToString("0.#") + " s -> "
